@@ -81,7 +81,11 @@ public class AudioScript : MonoBehaviour
         getnewColor();
 
         //pristup Audio componenti
-        maus = GetComponent<AudioSource>();
+        // A copy loaded with a later scene is destroyed in Start, so maus stays on the kept one.
+        if (!isaudio)
+        {
+            maus = GetComponent<AudioSource>();
+        }
     }
 
 

@@ -55,6 +55,8 @@ public class UICamera : MonoBehaviour
     {
         thiscam = GetComponent<Camera>();
         readyFlag = false;
+        // A death leaves the time scale at 0.001; each new title screen runs at normal speed.
+        Time.timeScale = 1;
         // Pins the pause button 10 pixels from the left screen edge and the score 10 pixels from
         // the right, whatever the aspect ratio. Only x is taken, so the placed y and z are kept.
         Vector2 zhantingpos = thiscam.ScreenToWorldPoint(new Vector3(10, 0));

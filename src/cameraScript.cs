@@ -23,6 +23,9 @@ public class cameraScript : MonoBehaviour
     void Start()
     {
         cam = GetComponent<Camera>();
+        // The statics outlive a scene load: the new run has neither ended nor begun following.
+        isend = false;
+        go = false;
         // The follow threshold is in pixels; on a 1920-pixel-high screen it comes out to 1267.
         scgo = (int)(0.66f * Screen.height);
         y = transform.position.y;
@@ -48,8 +51,8 @@ public class cameraScript : MonoBehaviour
     {
         if (cango)
         {
-            // go is never reset here, so once the camera starts moving it keeps moving until cango
-            // goes false.
+            // go is reset only in Start, so once the camera starts moving it keeps moving until
+            // cango goes false.
             if (!go)
             {
                 ballScreenpos = cam.WorldToScreenPoint(ball.transform.position);

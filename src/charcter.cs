@@ -166,8 +166,8 @@ public class charcter : MonoBehaviour
         gameObject.transform.position = new Vector3(2000,5000,1000);
 
         yield return new WaitForSeconds(0.5f);
-        // This leaves the game almost frozen instead of at 0, so effects barely move until
-        // something else resets the time scale.
+        // This leaves the game almost frozen instead of at 0, so effects barely move until the
+        // next scene's UICamera.Start resets the time scale.
         Time.timeScale = 0.001f;
         Destroy(gameObject);
     }
