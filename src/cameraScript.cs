@@ -23,7 +23,8 @@ public class cameraScript : MonoBehaviour
     void Start()
     {
         cam = GetComponent<Camera>();
-        // The statics outlive a scene load: the new run has neither ended nor begun following.
+        // The statics outlive a scene load: the new run has not begun, ended or begun following.
+        cango = false;
         isend = false;
         go = false;
         // The follow threshold is in pixels; on a 1920-pixel-high screen it comes out to 1267.
