@@ -23,7 +23,8 @@ public class cameraScript : MonoBehaviour
     void Start()
     {
         cam = GetComponent<Camera>();
-        // The statics outlive a scene load: the new run has not begun, ended or begun following.
+        // The statics outlive a scene load, so each new scene starts with no run begun, ended or
+        // followed.
         cango = false;
         isend = false;
         go = false;

@@ -43,10 +43,10 @@ namespace UnityEngine
     {
         public bool isTrigger;
 
-        internal bool Overlaps(Collider other, bool below = true)
+        internal bool Overlaps(Collider other, bool inHeight = true)
         {
             Vector3 a = transform.position - other.transform.position, s = (transform.lossyScale + other.transform.lossyScale) * 0.5f;
-            return Math.Abs(a.x) < s.x && Math.Abs(a.z) < s.z && (!below || Math.Abs(a.y) < s.y);
+            return Math.Abs(a.x) < s.x && Math.Abs(a.z) < s.z && (!inHeight || Math.Abs(a.y) < s.y);
         }
     }
 
