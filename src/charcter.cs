@@ -40,8 +40,10 @@ public class charcter : MonoBehaviour
         if (controller.isGrounded)
         {
             // The jump counter goes back to 0 on the ground. It starts at 1, so before the first
-            // landing only one air jump is allowed.
+            // landing only one air jump is allowed. The fall speed also goes back to 0, so it
+            // doesn't keep growing while the ball rolls and drop it at once off an edge.
             jumptimes = 0;
+            moveDirection.y = 0;
         }
         #region  点击则跳动
         if (Input.GetMouseButtonDown(0))

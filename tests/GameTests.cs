@@ -139,6 +139,9 @@ public class GameTests
         Play();
         Do("wait 3.5");
         Assert.True(ball.transform.position.x > 4.5f);
+        // Off the edge after rolling, the ball falls from rest and can still jump.
+        Do("tap 540 900");
+        Assert.True(Rise > 0);
     }
 
     [Fact]
