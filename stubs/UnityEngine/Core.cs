@@ -214,7 +214,7 @@ namespace UnityEngine
             {
                 doomed.Remove(d);
                 if (d.Key is GameObject o) Kill(o);
-                else if (d.Key is Component c) { c.destroyed = true; c.gameObject.components.Remove(c); }
+                else if (d.Key is Component c) c.gameObject.components.Remove(c);
             }
         }
 
