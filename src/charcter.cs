@@ -30,7 +30,7 @@ public class charcter : MonoBehaviour
         if (transform.position.y < -2)
         {
             Debug.Log("death!");
-            boomglobal = (GameObject)Instantiate(boom, transform.position, Quaternion.identity);
+            boomglobal = Instantiate(boom, transform.position, Quaternion.identity);
             cameraScript.cango = false;
             cameraScript.shake();
             StartCoroutine("gameover");
@@ -118,7 +118,7 @@ public class charcter : MonoBehaviour
             if (other.name == "DeathArea")
             {
                 Debug.Log("death!");
-                boomglobal = (GameObject)Instantiate(boom, transform.position,Quaternion.identity);
+                boomglobal = Instantiate(boom, transform.position,Quaternion.identity);
                 cameraScript.cango = false;
                 cameraScript.shake();
                 StartCoroutine("gameover");
