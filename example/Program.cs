@@ -50,7 +50,7 @@ public static class Program
     static string Status()
     {
         UICamera ui = UICamera.uicam;
-        Camera cam = cameraScript.camscrpit.cam;
+        Camera cam = cameraScript.camscript.cam;
         GameObject ball = GameObject.Find("ball"), plane = GameObject.Find("plane");
         Quaternion turn = plane == null ? Quaternion.identity : plane.transform.localRotation;
         return "score " + ui.scoreTxt.text + " | ball " + (ball == null ? "gone" : ball.transform.position.ToString())

@@ -47,7 +47,7 @@ public class UICamera : MonoBehaviour
     /// Guards startClick so repeated taps don't stack start coroutines; start2 clears it when the
     /// sequence ends.
     /// </summary>
-    bool startCliked = false;
+    bool startClicked = false;
     private tk2dSprite shanyuantep;
 
 
@@ -163,9 +163,9 @@ public class UICamera : MonoBehaviour
     public void startClick()
     {
         Debug.Log("start");
-        if (!startCliked)
+        if (!startClicked)
         {
-            startCliked = true;
+            startClicked = true;
             StartCoroutine("doStartBtn");
         }
     }
@@ -194,7 +194,7 @@ public class UICamera : MonoBehaviour
         noAdsBtn.gameObject.SetActive(false);
         shareBtn.gameObject.SetActive(false);
         moreBtn.gameObject.SetActive(false);
-        LeanTween.value(this.gameObject, colorligy1, camScript.light1.color, AudioScript.nowColor.Color2, 2f);
+        LeanTween.value(this.gameObject, colorlight1, camScript.light1.color, AudioScript.nowColor.Color2, 2f);
         LeanTween.scale(startBtn.gameObject, Vector3.zero, 0.4f).setEase(LeanTweenType.easeInBack);
         yield return new WaitForSeconds(0.4f);
         // A black copy of the ring is spawned where the start button was, then shrinks to nothing.
@@ -206,7 +206,7 @@ public class UICamera : MonoBehaviour
         LeanTween.move(camScript.gameObject, new Vector3(0, 100, -52.6f), 2f).setEase(LeanTweenType.easeSpring);
         LeanTween.value(this.gameObject, camsize, 1.1f, 7.4f, 2f);
         LeanTween.scale(camScript.ball.gameObject, new Vector3(0.4f, 0.4f, 0.4f), 2f).setEase(LeanTweenType.linear);
-        LeanTween.value(this.gameObject, colorligy, camScript.light.color, AudioScript.nowColor.Color1, 2f);
+        LeanTween.value(this.gameObject, colorlight, camScript.light.color, AudioScript.nowColor.Color1, 2f);
         yield return new WaitForSeconds(0.3f);
         startdd();
         #endregion
@@ -241,13 +241,13 @@ public class UICamera : MonoBehaviour
             // here.
             ad.Visible = true;
         }
-        startCliked = false;
+        startClicked = false;
     }
-    void colorligy(Color cl)
+    void colorlight(Color cl)
     {
         camScript.light.color = cl;
     }
-    void colorligy1(Color cl)
+    void colorlight1(Color cl)
     {
         camScript.light1.color = cl;
     }
@@ -434,14 +434,14 @@ public class UICamera : MonoBehaviour
         {
             cameraScript.cango = true;
             readyFlag = false;
-            LeanTween.value(this.gameObject, chuyuanAplha, 255f, 0f, 1);
+            LeanTween.value(this.gameObject, chuyuanAlpha, 255f, 0f, 1);
             Global.Scores = 0;
             Global.ScoresS = Global.jiami(Global.Scores.ToString());
             topui.SetActive(true);
         }
         scoreTxt.text = Global.Scores.ToString();
     }
-    void chuyuanAplha(float val)
+    void chuyuanAlpha(float val)
     {
         // Fades only the ring's alpha; the tween gives 255 to 0, mapped here to 1 to 0.
         cyuantep.color = new Color(cyuantep.color.r, cyuantep.color.g, cyuantep.color.b, val / 255);

@@ -16,7 +16,7 @@ public class cameraScript : MonoBehaviour
     public Light light;
     public Light light1;
     public Camera bg;
-    public static cameraScript camscrpit;
+    public static cameraScript camscript;
     Vector3 ballScreenpos;
     public static Camera maincam = null;
     public static bool go = false;
@@ -40,7 +40,7 @@ public class cameraScript : MonoBehaviour
         light1.color = AudioScript.nowColor.startColor2;
         bg.backgroundColor = AudioScript.nowColor.bgColor;
         maincam = cam;
-        camscrpit = this;
+        camscript = this;
     }
     public void setColor()
     {

@@ -130,10 +130,10 @@ public class charcter : MonoBehaviour
             {
                 Debug.Log("EndCube!");
                 cameraScript.isend = true;
-                Vector3 positeme = other.transform.parent.position;
+                Vector3 endpos = other.transform.parent.position;
                 // Snaps onto the end block at a fixed height, then the run stops 4 seconds later
                 // in gotEnd.
-                transform.position = new Vector3(positeme.x, 0.2100052f, positeme.z);
+                transform.position = new Vector3(endpos.x, 0.2100052f, endpos.z);
                 StartCoroutine("gotEnd");
                 Instantiate(endUI);
             }

@@ -14,7 +14,7 @@ public class GameTests
 {
     readonly StringWriter output = new StringWriter();
     static UICamera ui => UICamera.uicam;
-    static GameObject ball => cameraScript.camscrpit.ball;
+    static GameObject ball => cameraScript.camscript.ball;
     // The game's statics as a new process has them, with nothing saved.
     static readonly (FieldInfo field, object value)[] statics = Statics();
 
@@ -63,9 +63,9 @@ public class GameTests
     [Fact]
     public void LaunchShowsTheTitleScreen()
     {
-        Assert.Equal((Color)AudioScript.nowColor.startColor1, cameraScript.camscrpit.light.color);
-        Assert.Equal((Color)AudioScript.nowColor.startColor2, cameraScript.camscrpit.light1.color);
-        Assert.Equal((Color)AudioScript.nowColor.bgColor, cameraScript.camscrpit.bg.backgroundColor);
+        Assert.Equal((Color)AudioScript.nowColor.startColor1, cameraScript.camscript.light.color);
+        Assert.Equal((Color)AudioScript.nowColor.startColor2, cameraScript.camscript.light1.color);
+        Assert.Equal((Color)AudioScript.nowColor.bgColor, cameraScript.camscript.bg.backgroundColor);
         Assert.Equal(10, ui.thiscam.WorldToScreenPoint(ui.zhantingBtn.transform.position).x, 2);
         Assert.Equal(Screen.width - 10, ui.thiscam.WorldToScreenPoint(ui.scoreTxt.transform.position).x, 2);
         Assert.Contains("success = False", output.ToString());
@@ -79,7 +79,7 @@ public class GameTests
         Do("send UICamera startClick", "send UICamera startClick", "wait 2.8");
         Assert.False(ui.musicBtn.gameObject.activeSelf);
         Assert.False(ui.moreBtn.gameObject.activeSelf);
-        Assert.Equal(7.4f, cameraScript.camscrpit.cam.orthographicSize, 3);
+        Assert.Equal(7.4f, cameraScript.camscript.cam.orthographicSize, 3);
         Assert.True(UICamera.readyFlag);
         Assert.True(UICamera.ad.Visible);
         // The second click, during the transition, started nothing more.
@@ -218,7 +218,7 @@ public class GameTests
     public void CameraFollowsOnceTheBallClimbs()
     {
         Play();
-        Camera cam = cameraScript.camscrpit.cam;
+        Camera cam = cameraScript.camscript.cam;
         while (!cameraScript.go)
         {
             Assert.True(cam.WorldToScreenPoint(ball.transform.position).y <= (int)(0.66f * Screen.height));
@@ -228,9 +228,9 @@ public class GameTests
         Vector3 start = cam.transform.position;
         Do("wait 0.5");
         Assert.Equal((cam.transform.rotation * Vector3.forward * 0.7f).y, (cam.transform.position - start).y, 2);
-        cameraScript.camscrpit.setColor();
-        Assert.Equal((Color)AudioScript.nowColor.startColor1, cameraScript.camscrpit.light.color);
-        Assert.Equal((Color)AudioScript.nowColor.bgColor, cameraScript.camscrpit.bg.backgroundColor);
+        cameraScript.camscript.setColor();
+        Assert.Equal((Color)AudioScript.nowColor.startColor1, cameraScript.camscript.light.color);
+        Assert.Equal((Color)AudioScript.nowColor.bgColor, cameraScript.camscript.bg.backgroundColor);
     }
 
     // Runs the host as a new process in that folder, with those commands.
@@ -345,14 +345,14 @@ public class GameTests
     void ReloadAndPlay()
     {
         Do("send reload Reload", "wait 0.1");
-        Assert.Equal(1.1f, cameraScript.camscrpit.cam.orthographicSize);
+        Assert.Equal(1.1f, cameraScript.camscript.cam.orthographicSize);
         Assert.Equal(1, Count("ball"));
         Assert.Equal(1, Count("Audio"));
         Play();
         Do("wait 1");
         Assert.Equal(1.4f, ball.transform.position.x, 1);
         Assert.False(cameraScript.go);
-        Assert.Equal(-52.6f, cameraScript.camscrpit.transform.position.z, 2);
+        Assert.Equal(-52.6f, cameraScript.camscript.transform.position.z, 2);
     }
 
     [Fact]
