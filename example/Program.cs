@@ -55,7 +55,7 @@ public static class Program
         Quaternion turn = plane == null ? Quaternion.identity : plane.transform.localRotation;
         return "score " + ui.scoreTxt.text + " | ball " + (ball == null ? "gone" : ball.transform.position.ToString())
             + " | camera " + cam.transform.position + " size " + cam.orthographicSize.ToString("F2")
-            + " | timeScale " + Time.timeScale + " | music " + AudioScript.maus.volume.ToString("F2") + " button " + ui.musicBtn.color
+            + " | timeScale " + Time.timeScale + " | music " + AudioScript.musicSource.volume.ToString("F2") + " button " + ui.musicBtn.color
             + " | banner " + (UICamera.ad == null ? "none" : UICamera.ad.Visible ? "shown" : "hidden") + ", ads " + (Global.isShowBan ? "on" : "off")
             + " | plane " + (Math.Atan2(turn.y, turn.w) * 360 / Math.PI).ToString("F1") + "°";
     }

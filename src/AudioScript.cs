@@ -28,7 +28,7 @@ public class AudioScript : MonoBehaviour
     /// DontDestroyOnLoad.
     /// </summary>
     static bool isaudio = false;
-    public static AudioSource maus;
+    public static AudioSource musicSource;
 	
 	//menjanje globalnih promenljivih / random colors
     void Awake()
@@ -81,10 +81,10 @@ public class AudioScript : MonoBehaviour
         getnewColor();
 
         //pristup Audio componenti
-        // A copy loaded with a later scene is destroyed in Start, so maus stays on the kept one.
+        // A copy that a later scene loads is destroyed in Start; musicSource stays on the kept one.
         if (!isaudio)
         {
-            maus = GetComponent<AudioSource>();
+            musicSource = GetComponent<AudioSource>();
         }
     }
 

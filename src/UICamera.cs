@@ -128,12 +128,12 @@ public class UICamera : MonoBehaviour
         if (Global.isSound)
         {
             musicBtn.color = new Color(1, 1, 1, 1);
-            iTween.AudioTo(AudioScript.maus.gameObject, 1, 1, 1);
+            iTween.AudioTo(AudioScript.musicSource.gameObject, 1, 1, 1);
         }
         else
         {
             musicBtn.color = new Color(0, 0, 0, 1);
-            AudioScript.maus.volume = 0;
+            AudioScript.musicSource.volume = 0;
         }
     }
     private void adCreatedCallback(bool succeeded)
@@ -216,7 +216,7 @@ public class UICamera : MonoBehaviour
         StartCoroutine("start2");
     }
     /// <summary>
-    /// Spawns the black tap-to-start ring and fades it to white with changeMotionBlur. It then
+    /// Spawns the black tap-to-start ring and fades it to white with chuyuanBrightness. It then
     /// starts the pulsing ring and marks play ready. It needs cyuantep to be set before the tweens
     /// run.
     /// </summary>
@@ -229,7 +229,7 @@ public class UICamera : MonoBehaviour
         cyuantep = cyuan.GetComponent<tk2dSprite>();
         yield return new WaitForSeconds(0.8f);
         Debug.Log("dfs");
-        LeanTween.value(this.gameObject, changeMotionBlur, 0, 255, 0.6f);
+        LeanTween.value(this.gameObject, chuyuanBrightness, 0, 255, 0.6f);
         yield return new WaitForSeconds(0.2f);
         LeanTween.scale(cyuan, new Vector3(0.6f, 0.6f, 0.6f), 0.5f).setEase(LeanTweenType.easeInBack);
         StartCoroutine("shanyuan");
@@ -283,7 +283,7 @@ public class UICamera : MonoBehaviour
         // range.
         shanyuantep.color = new Color32(255, 255, 255, (byte)val);
     }
-    void changeMotionBlur(float val)
+    void chuyuanBrightness(float val)
     {
         cyuantep.color = new Color32((byte)val, (byte)val, (byte)val, 255);
     }
@@ -294,13 +294,13 @@ public class UICamera : MonoBehaviour
         {
             Global.isSound = false;
             musicBtn.color = new Color(0, 0, 0, 1);
-            iTween.AudioTo(AudioScript.maus.gameObject, 0, 1, 1);
+            iTween.AudioTo(AudioScript.musicSource.gameObject, 0, 1, 1);
         }
         else
         {
             Global.isSound = true;
             musicBtn.color = new Color(1, 1, 1, 1);
-            iTween.AudioTo(AudioScript.maus.gameObject, 1, 1, 1);
+            iTween.AudioTo(AudioScript.musicSource.gameObject, 1, 1, 1);
         }
         // The sound flag is saved right away so it carries over to the next launch.
         ES2.Save(Global.isSound, "Global.png" + "?tag=isSound" + IndexGreatUUID.jiamistr);

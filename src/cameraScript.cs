@@ -8,7 +8,7 @@ public class cameraScript : MonoBehaviour
 {
     public Camera cam;
     public GameObject ball;
-    private int scgo;
+    private int followHeight;
     private float y;
     private float z;
     public static bool cango = false;
@@ -29,7 +29,7 @@ public class cameraScript : MonoBehaviour
         isend = false;
         go = false;
         // The follow threshold is in pixels; on a 1920-pixel-high screen it comes out to 1267.
-        scgo = (int)(0.66f * Screen.height);
+        followHeight = (int)(0.66f * Screen.height);
         y = transform.position.y;
         z = transform.position.z;
         transform.position = new Vector3(-1.9f, 100f, -54.77f);
@@ -58,7 +58,7 @@ public class cameraScript : MonoBehaviour
             if (!go)
             {
                 ballScreenpos = cam.WorldToScreenPoint(ball.transform.position);
-                if (ballScreenpos.y > scgo)
+                if (ballScreenpos.y > followHeight)
                 {
                     go = true;
                 }

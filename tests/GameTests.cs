@@ -249,11 +249,11 @@ public class GameTests
     {
         Do("send UICamera musicClick", "wait 1.1");
         Assert.Equal(new Color(0, 0, 0, 1), ui.musicBtn.color);
-        Assert.Equal(0, AudioScript.maus.volume);
+        Assert.Equal(0, AudioScript.musicSource.volume);
         Assert.False(Global.isSound);
         Assert.False(Saved("isSound"));
         Do("send UICamera musicClick", "wait 1.1");
-        Assert.Equal(1, AudioScript.maus.volume);
+        Assert.Equal(1, AudioScript.musicSource.volume);
         Assert.True(Saved("isSound"));
         string folder = Directory.CreateTempSubdirectory().FullName;
         Host(folder, "send UICamera musicClick\n");
@@ -367,6 +367,6 @@ public class GameTests
         ReloadAndPlay();
         // The music button still reaches the music object that was kept.
         Do("send UICamera musicClick", "wait 1.1");
-        Assert.Equal(0, AudioScript.maus.volume);
+        Assert.Equal(0, AudioScript.musicSource.volume);
     }
 }
